@@ -2,13 +2,11 @@
  * post QUEUE MESSAGE WPARAM [INPUT OUTPUT] zeroes the status word of QUEUE.mem, writes INPUT and
  * OUTPUT there as null-terminated UTF-16LE at offsets 768 and 1536, posts the message with lParam 0
  * and, when WPARAM is 1, waits until the receiver sets the status word to 1. */
-#include <errno.h>
 #include <fcntl.h>
 #include <iconv.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
-#include <sys/stat.h>
 #include <unistd.h>
 #include "queue.h"
 
@@ -53,12 +51,7 @@ int main(int argc, char **argv)
         return 1;
     }
     /* Opening the FIFO waits until the receiver has it open. */
-    if (mkfifo(queue, 0666) < 0 && errno != EEXIST)
-    {
-        perror("post: QUEUE");
-        return 1;
-    }
-    int fd = open(queue, O_WRONLY);
+    int fd = open_fifo(queue, O_WRONLY);
     if (fd < 0 || write(fd, &record, sizeof record) != sizeof record)
     {
         perror("post: QUEUE");

@@ -1,5 +1,6 @@
 /* Part of the stand-in for Windows' message queue (see queue.h): the shared memory of a queue,
  * used by both user32.c and post.c. */
+#include <errno.h>
 #include <fcntl.h>
 #include <stdio.h>
 #include <sys/mman.h>
@@ -23,4 +24,11 @@ void *map_memory(const char *queue)
     void *memory = mmap(NULL, MEM_SIZE, PROT_READ | PROT_WRITE, MAP_SHARED, fd, 0);
     close(fd);
     return memory == MAP_FAILED ? NULL : memory;
+}
+
+int open_fifo(const char *queue, int flags)
+{
+    if (mkfifo(queue, 0666) < 0 && errno != EEXIST)
+        return -1;
+    return open(queue, flags);
 }

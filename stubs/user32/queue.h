@@ -19,4 +19,7 @@ struct record
 /* Opens or creates QUEUE.mem at its full size and maps it shared; NULL on failure. */
 void *map_memory(const char *queue);
 
+/* Creates the FIFO QUEUE when it is missing and opens it with flags; -1 on failure. */
+int open_fifo(const char *queue, int flags);
+
 #endif

@@ -6,7 +6,6 @@
 #include <fcntl.h>
 #include <stdlib.h>
 #include <string.h>
-#include <sys/stat.h>
 #include <unistd.h>
 #include "queue.h"
 
@@ -31,12 +30,10 @@ static int open_queue(void)
     const char *queue = getenv("USER32_QUEUE");
     if (queue == NULL)
         return -1;
-    if (mkfifo(queue, 0666) < 0 && errno != EEXIST)
-        return -1;
     memory = map_memory(queue);
     if (memory == NULL)
         return -1;
-    queue_fd = open(queue, O_RDWR);
+    queue_fd = open_fifo(queue, O_RDWR);
     return queue_fd;
 }
 
