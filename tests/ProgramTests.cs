@@ -50,7 +50,7 @@ namespace Tests
             return dir;
         }
 
-        private void Post(string arguments)
+        private void Post(string arguments, int exitCode = 0)
         {
             using (Process post = Process.Start(new ProcessStartInfo(Path.Combine(User32, "post"), "\"" + queue + "\" " + arguments) { UseShellExecute = false }))
             {
@@ -58,7 +58,7 @@ namespace Tests
                 if (!returned)
                     post.Kill();
                 Assert.True(returned, "post did not return: " + arguments);
-                Assert.Equal(0, post.ExitCode);
+                Assert.Equal(exitCode, post.ExitCode);
             }
         }
 
@@ -86,10 +86,10 @@ namespace Tests
         }
 
         [Fact]
-        public void AMissingInputStillSetsTheStatusWithoutOutput()
+        public void AMissingInputSetsAFailedStatusWithoutOutput()
         {
             string pdf = Path.Combine(folder, "out.pdf");
-            Post("32885 1 \"" + Path.Combine(folder, "missing.html") + "\" \"" + pdf + "\"");
+            Post("32885 1 \"" + Path.Combine(folder, "missing.html") + "\" \"" + pdf + "\"", 1);
             Assert.False(File.Exists(pdf));
             Stop();
         }

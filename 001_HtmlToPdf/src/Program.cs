@@ -60,12 +60,11 @@ namespace HtmlToPdf
                             // before the output path begins.
                             var inputFile = Marshal.PtrToStringUni(message.lParam + 768);
                             var outFile = Marshal.PtrToStringUni(message.lParam + 1536);
-                            ConvertHtmlFileToPdf(inputFile, outFile);
-                            // The status word becomes 1 only after the conversion call returns, so
-                            // a poller that sees 1 knows the output file is finished. It is set
-                            // even when the conversion failed, because the returned string is
-                            // discarded.
-                            Marshal.WriteInt32(message.lParam, 1);
+                            string result = ConvertHtmlFileToPdf(inputFile, outFile);
+                            // The status word is set only after the conversion call returns: 1 when
+                            // it succeeded, so a poller that sees 1 knows the output file is
+                            // finished, and -1 when it failed.
+                            Marshal.WriteInt32(message.lParam, result == "Success" ? 1 : -1);
                         }
                         else if (message.wParam.ToInt32() == 0xFF)
                             break;
@@ -126,12 +125,14 @@ namespace HtmlToPdf
                 byte[] pdfBuffer = pdfConverter.GetPdfBytesFromUrl(inputFile);
 
                 // FileMode.Create overwrites an existing output file. If the write throws, the
-                // streams stay open until finalization.
-                FileStream fs = new FileStream(outFile, FileMode.Create);
-                BinaryWriter bw = new BinaryWriter(fs);
-                bw.Write(pdfBuffer);
-                bw.Close();
-                fs.Close();
+                // using block still closes the stream.
+                using (FileStream fs = new FileStream(outFile, FileMode.Create))
+                {
+                    BinaryWriter bw = new BinaryWriter(fs);
+                    bw.Write(pdfBuffer);
+                    bw.Close();
+                    fs.Close();
+                }
 
                 return "Success";
             }
@@ -185,11 +186,13 @@ namespace HtmlToPdf
 
                 byte[] pdfBuffer = pdfConverter.GetPdfBytesFromHtmlString(inputString);
 
-                FileStream fs = new FileStream(outFile, FileMode.Create);
-                BinaryWriter bw = new BinaryWriter(fs);
-                bw.Write(pdfBuffer);
-                bw.Close();
-                fs.Close();
+                using (FileStream fs = new FileStream(outFile, FileMode.Create))
+                {
+                    BinaryWriter bw = new BinaryWriter(fs);
+                    bw.Write(pdfBuffer);
+                    bw.Close();
+                    fs.Close();
+                }
                 return "Success";
             }
             catch (Exception ex)

@@ -69,11 +69,13 @@ namespace HtmlToPdfService
                 byte[] bytes = pdfConverter.GetPdfBytesFromUrl(inputFile);
                 // FileMode.Create overwrites an existing file at outFile, and a missing directory
                 // throws here after the PDF has already been rendered.
-                var fileStream = new FileStream(outFile, FileMode.Create);
-                BinaryWriter binaryWriter = new BinaryWriter(fileStream);
-                binaryWriter.Write(bytes);
-                binaryWriter.Close();
-                fileStream.Close();
+                using (var fileStream = new FileStream(outFile, FileMode.Create))
+                {
+                    BinaryWriter binaryWriter = new BinaryWriter(fileStream);
+                    binaryWriter.Write(bytes);
+                    binaryWriter.Close();
+                    fileStream.Close();
+                }
                 return "Success";
             }
             catch (Exception ex)
@@ -121,11 +123,13 @@ namespace HtmlToPdfService
                 pdfConverter.PdfFooterOptions.DrawFooterLine = setting.DrawFooterLine;
                 pdfConverter.PdfFooterOptions.ShowPageNumber = setting.ShowPageNumber;
                 byte[] bytes = pdfConverter.GetPdfBytesFromHtmlString(inputString);
-                var fileStream = new FileStream(outFile, FileMode.Create);
-                BinaryWriter binaryWriter = new BinaryWriter(fileStream);
-                binaryWriter.Write(bytes);
-                binaryWriter.Close();
-                fileStream.Close();
+                using (var fileStream = new FileStream(outFile, FileMode.Create))
+                {
+                    BinaryWriter binaryWriter = new BinaryWriter(fileStream);
+                    binaryWriter.Write(bytes);
+                    binaryWriter.Close();
+                    fileStream.Close();
+                }
                 return "Success";
             }
             catch (Exception ex)

@@ -1,7 +1,8 @@
 /* Stand-in for the program that sends HtmlToPdf its requests on Windows (see queue.h).
  * post QUEUE MESSAGE WPARAM [INPUT OUTPUT] zeroes the status word of QUEUE.mem, writes INPUT and
  * OUTPUT there as null-terminated UTF-16LE at offsets 768 and 1536, posts the message with lParam 0
- * and, when WPARAM is 1, waits until the receiver sets the status word to 1. */
+ * and, when WPARAM is 1, waits until the receiver sets the status word: 1 for a finished PDF, and
+ * -1 for a failed conversion, which post reports with exit code 1. */
 #include <fcntl.h>
 #include <iconv.h>
 #include <stdio.h>
@@ -58,7 +59,12 @@ int main(int argc, char **argv)
         return 1;
     }
     close(fd);
-    while (record.wParam == 1 && *status != 1)
+    while (record.wParam == 1 && *status == 0)
         usleep(10000);
+    if (record.wParam == 1 && *status != 1)
+    {
+        fprintf(stderr, "post: the conversion failed\n");
+        return 1;
+    }
     return 0;
 }
