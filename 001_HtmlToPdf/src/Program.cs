@@ -56,8 +56,8 @@ namespace HtmlToPdf
                         {
                             // lParam points to shared memory laid out as a 4-byte status word at
                             // offset 0, a null-terminated UTF-16 input path at offset 768 and an
-                            // output path at offset 1536. The input path therefore has 384 bytes
-                            // before the output path begins.
+                            // output path at offset 1536. The input path therefore has 768 bytes
+                            // (384 UTF-16 characters) before the output path begins.
                             var inputFile = Marshal.PtrToStringUni(message.lParam + 768);
                             var outFile = Marshal.PtrToStringUni(message.lParam + 1536);
                             string result = ConvertHtmlFileToPdf(inputFile, outFile);
